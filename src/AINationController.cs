@@ -34,8 +34,9 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 	private bool callPrepareNextBattleUnitCoroutine = false;
 
 	/// <summary>
-	/// Starts the nation's turn. Every unit is reset to not turned over with its aiController
-	/// cleared before the loop begins.
+	/// Starts the nation's turn. Every unit is reset to not turned over with its AI's per-turn
+	/// state (evasion tiles, target building) cleared, and production is reserved, before the loop
+	/// begins.
 	/// </summary>
 	public IEnumerator AIBegins(IAINationController eventListener)
 	{
@@ -49,7 +50,7 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 		battleUnitToProcessList = nationController.BattleUnitListClone ();
 		foreach (BattleUnitController battleUnitController in battleUnitToProcessList) {
 			battleUnitController.SetTurnOverState (false);
-			battleUnitController.aiController = null;
+			battleUnitController.aiController.ResetTurnState ();
 		}
 
 		// find capture possible battle units
@@ -58,6 +59,9 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 		// decide the target of each battle unit and attack
 		// if the target is within move and attack possible
 		evasionTileInfoGroup = new AIEvasionTileInfoGroup ();
+
+		maxTargetBuilding = nationController.EnemyBuildingList (true).Count;
+		ReserveProduceBattleUnits ();
 
 		yield return StartCoroutine (PrepareNextBattleUnitCoroutine ());
 	}
@@ -330,6 +334,39 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 			yield return StartCoroutine(battleUnitController.aiController.MoveRandom(true, value => result = value));
 			if (result)
 			{
+				SetCurrentBattleUnitToProcess(battleUnitController);
+				callback(true);
+				yield break;
+			}
+		}
+		callback(false);
+	}
+
+	/// <summary>
+	/// Moves the first unit that has a path to a building its nation does not own toward the
+	/// nearest such building, nearest meaning the fewest tiles along the path.
+	/// </summary>
+	private IEnumerator CommandMoveToNearestBuildingCoroutine(List<BattleUnitController> battleUnitList, System.Action<bool> callback)
+	{
+		List<TileController> buildingList = nationController.EnemyBuildingList(true);
+		foreach (BattleUnitController battleUnitController in battleUnitList)
+		{
+			TileController nearestBuilding = null;
+			int nearestPathCount = int.MaxValue;
+			foreach (TileController building in buildingList)
+			{
+				// an empty path: the building cannot be reached
+				int pathCount = battleUnitController.aiController.FindPathIgnoringSameNationsBattleUnit(building).Count;
+				if (pathCount > 0 && pathCount < nearestPathCount)
+				{
+					nearestBuilding = building;
+					nearestPathCount = pathCount;
+				}
+			}
+
+			if (nearestBuilding != null)
+			{
+				yield return StartCoroutine(battleUnitController.aiController.MoveToTargetCoroutine(nearestBuilding));
 				SetCurrentBattleUnitToProcess(battleUnitController);
 				callback(true);
 				yield break;

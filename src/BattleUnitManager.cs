@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using System.Runtime.Remoting.Contexts;
 
 public class BattleUnitManager : XMonoObject, IXMemoryStream{
 

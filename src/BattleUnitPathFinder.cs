@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Asynchronous A* path search. The result comes back through the IBattleUnitPathFinder delegate.
+/// A* path search. The asynchronous FindPath gives its result through the IBattleUnitPathFinder
+/// delegate; the synchronous one returns it.
 /// </summary>
 public class BattleUnitPathFinder : XSingleton<BattleUnitPathFinder>, IXAStar, IXAStarCoroutine{
 
@@ -41,16 +42,38 @@ public class BattleUnitPathFinder : XSingleton<BattleUnitPathFinder>, IXAStar, I
 	){
 		// State is held in fields, so a new request replaces the one in progress and its delegate.
 		this.delegator = delegator;
-		this.battleUnitController = battleUnitController;
-		this.beginTile = battleUnitController.TileController ();
-		this.ignoreSameNationBattleUnit = ignoreSameNationBattleUnit;
-		this.ignoreEnemyNationBattleUnit = ignoreEnemyNationBattleUnit;
+		SetSearch (battleUnitController, ignoreSameNationBattleUnit, ignoreEnemyNationBattleUnit);
 		XSingletonMonoObject<XAStarCoroutine>.Instance.FindPath (
 			this,
 			MapController.Current.GetTile(battleUnitController.tilePosition),
 			tileDestination,
 			0.1f
 		);
+	}
+
+	/// <summary>
+	/// Synchronous search with the same rules: the tiles from the unit's tile to the destination,
+	/// both included, or an empty list when there is no path.
+	/// </summary>
+	public List<TileController> FindPath(
+		BattleUnitController battleUnitController,
+		TileController tileDestination,
+		bool ignoreSameNationBattleUnit,
+		bool ignoreEnemyNationBattleUnit
+	){
+		SetSearch (battleUnitController, ignoreSameNationBattleUnit, ignoreEnemyNationBattleUnit);
+		XAStarPath path = XSingletonMonoObject<XAStar>.Instance.FindPath (this, this.beginTile, tileDestination);
+		if (path == null) {
+			return new List<TileController> ();
+		}
+		return path.GetPathList<TileController> ();
+	}
+
+	private void SetSearch(BattleUnitController battleUnitController, bool ignoreSameNationBattleUnit, bool ignoreEnemyNationBattleUnit){
+		this.battleUnitController = battleUnitController;
+		this.beginTile = battleUnitController.TileController ();
+		this.ignoreSameNationBattleUnit = ignoreSameNationBattleUnit;
+		this.ignoreEnemyNationBattleUnit = ignoreEnemyNationBattleUnit;
 	}
 
 	public bool MovePossible (IXAStarNode nodeFrom, IXAStarNode nodeTo)

@@ -191,6 +191,7 @@ public class NationController : XMonoObject, IXMemoryStream
         // than a second headquarters.
         headQuarter.tileType = TileResourceManager.GetBuildingTileType(TileResourceManager.TileType.TileBuildingCity, colorIdentifier);
         headQuarter.UpdateBuildingSprite();
+        NationFlagManager.Current.Close(headQuarter);
 
         foreach (TileController tileController in buildingList)
         {
@@ -270,6 +271,11 @@ public class NationController : XMonoObject, IXMemoryStream
             return true;
 
         return false;
+    }
+
+    public List<BattleUnitController> BattleUnitListClone()
+    {
+        return battleUnitList.Clone();
     }
 
     public void AddBattleUnit(BattleUnitController battleUnitController)

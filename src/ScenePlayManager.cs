@@ -65,7 +65,7 @@ public class ScenePlayManager : XMonoObject, IAIManager, IBattleUnitController, 
             XSingletonMonoObject<MapSettingManager>.Instance.SetForDevelop();
             MapController.Current.LoadMap(ScenePlayManager.MapFileName);
         }
-        else if (XSingletonMonoObject<MapSettingManager>.Instance.playSource == MapSettingManager.PlaySource.MainMenu)
+        else if (XSingletonMonoObject<MapSettingManager>.Instance.playSource == MapSettingManager.PlaySource.NewGame)
         {
             MapController.Current.LoadMap(XSingletonMonoObject<MapSettingManager>.Instance.mapFileName);
         }
@@ -78,6 +78,9 @@ public class ScenePlayManager : XMonoObject, IAIManager, IBattleUnitController, 
         // Listeners are registered after the map exists, so nations can be prepared from it.
         MapController.Current.RegisterEventListener(this);
         NationManager.Current.PrepareNationControllers();
+        foreach (NationController nationController in NationManager.Current.nationControllerList)
+            if (nationController.IsAlive())
+                NationFlagManager.Current.Generate(nationController.headQuarters, nationController.nationAttribute.flag);
         BattleUnitManager.Current.RegisterEventListener(this);
 
         AIManager.Current.RegisterEventListener(this);
@@ -87,7 +90,7 @@ public class ScenePlayManager : XMonoObject, IAIManager, IBattleUnitController, 
 
         //턴오버 컨트롤러 초기화.
         if (XSingletonMonoObject<MapSettingManager>.Instance.playSource == MapSettingManager.PlaySource.Develop
-            || XSingletonMonoObject<MapSettingManager>.Instance.playSource == MapSettingManager.PlaySource.MainMenu)
+            || XSingletonMonoObject<MapSettingManager>.Instance.playSource == MapSettingManager.PlaySource.NewGame)
             NationManager.Current.HumanNation().PrepareTurn(true, false);
         else
         {
@@ -141,7 +144,7 @@ public class ScenePlayManager : XMonoObject, IAIManager, IBattleUnitController, 
                 {
                     // Computer units, and units that already acted, can be inspected but not
                     // commanded; any click dismisses them.
-                    if (battleUnitToCommand.GetNationController().player == NationController.Player.Computer)
+                    if (battleUnitToCommand.GetNationController().player == NationController.Player.AI)
                     {
                         BackToPreviousState();
                         break;

@@ -1,0 +1,4 @@
+public interface IAIBattleUnitController : IXEventListener
+{
+    void AIBattleUnitControllerFinished(AIBattleUnitController aiBattleUnitController);
+}

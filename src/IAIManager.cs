@@ -1,0 +1,4 @@
+public interface IAIManager : IXEventListener
+{
+    void AIManagerFinished();
+}

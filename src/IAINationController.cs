@@ -1,0 +1,4 @@
+public interface IAINationController
+{
+    void IAINationControllerFinished(AINationController aiNationController);
+}

@@ -1,0 +1,4 @@
+public interface ICaptureInfoCardManager : IXEventListener
+{
+    void ICaptureInfoCardManager_Closed();
+}

@@ -1,0 +1,4 @@
+public interface ILoadingAnimationController
+{
+    void ILoadingAnimationControllerFinished(object userData);
+}

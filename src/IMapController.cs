@@ -1,0 +1,4 @@
+public interface IMapController : IXEventListener
+{
+    void TileClicked(TileController tileController);
+}
