@@ -27,14 +27,12 @@ namespace Host
                 "AttackStrengthArtilleryValue", "AttackStrengthAircraftValue", "DefenseStrengthValue",
                 "ProductionBaseValue", "ProductionCityValue", "ProductionFactoryValue", "ProductionAirportValue" })
             {
-                Ui.Text("Label" + name.Replace("Value", ""), content, name.Replace("Value", ""), -150f, y, 280f, 20f);
                 Ui.Text("Text" + name, content, "", 150f, y, 280f, 20f);
                 y -= 20f;
             }
             foreach (string kind in new[] { "Attack", "Mobility", "Defense" })
             {
                 GameObject list = Ui.Node("TextTerrains" + kind, content, 0f, y, 560f, 20f);
-                Ui.Text("Label", list.transform, kind, -240f, 0f, 80f, 20f);
                 for (int i = 0; i < terrains.Length; i++)
                     Ui.Text("TextTerrainsValue" + kind + i, list.transform, "", -180f + i * 40f, 0f, 40f, 20f);
                 y -= 20f;

@@ -27,7 +27,20 @@ namespace Host
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 return;
-            string rest = line.Trim().Substring(words[0].Length).Trim();
+            try
+            {
+                Act(words, line.Trim().Substring(words[0].Length).Trim());
+            }
+            catch (Exception e)
+            {
+                // As the engine does, a script's exception is logged and the game goes on.
+                Debug.LogException(e);
+            }
+            Frames(1);
+        }
+
+        static void Act(string[] words, string rest)
+        {
             switch (words[0])
             {
                 case "click":
@@ -68,9 +81,8 @@ namespace Host
                     break;
                 default:
                     Console.WriteLine("unknown command: " + words[0]);
-                    return;
+                    break;
             }
-            Frames(1);
         }
 
         static int Int(string word) { return int.Parse(word, CultureInfo.InvariantCulture); }
@@ -109,26 +121,30 @@ namespace Host
             return a.xMin < b.xMax && b.xMin < a.xMax && a.yMin < b.yMax && b.yMin < a.yMax;
         }
 
-        /// <summary>The button named so, else the one whose label reads so.</summary>
+        /// <summary>
+        /// The button named so, else the one whose label reads so; a button with a picture and no
+        /// label answers to the picture's name.
+        /// </summary>
         static void Click(string name)
         {
             List<Button> buttons = OnScreen<Button>().Where(b => b.interactable).ToList();
             Button button = buttons.FirstOrDefault(b => b.name == name)
-                ?? buttons.FirstOrDefault(b => b.GetComponentsInChildren().Any(t => t.text == name));
+                ?? buttons.FirstOrDefault(b => b.GetComponentsInChildren<Text>().Any(t => t.text == name))
+                ?? buttons.FirstOrDefault(b => b.GetComponentsInChildren<Image>().Any(i => i.sprite != null && i.sprite.name == name));
             if (button == null)
                 Console.WriteLine("no button " + name);
             else
                 button.onClick.Invoke();
         }
 
-        static IEnumerable<Text> GetComponentsInChildren(this Component component)
+        static IEnumerable<T> GetComponentsInChildren<T>(this Component component)
         {
-            Text own = component.GetComponent<Text>();
+            T own = component.GetComponent<T>();
             if (own != null)
                 yield return own;
             foreach (Transform child in component.transform)
-                foreach (Text text in child.GetComponentsInChildren())
-                    yield return text;
+                foreach (T item in child.GetComponentsInChildren<T>())
+                    yield return item;
         }
 
         static void ClickTile(int x, int y)

@@ -21,13 +21,13 @@ namespace Host
             return Named(System.Enum.GetNames(typeof(TileResourceManager.TileType)).Where(name => name != "Max"));
         }
 
-        /// <summary>FrameCountPerUnit frames of every unit graphic, for one colour.</summary>
+        /// <summary>FrameCountPerUnit frames of every unit graphic, for one colour, each named for its graphic.</summary>
         public static BattleUnitSpriteData Units(int colorIndex)
         {
             BattleUnitSpriteData data = new BattleUnitSpriteData();
             data.colorIndex = colorIndex;
             data.spriteArray = Named(System.Enum.GetNames(typeof(BattleUnitResourceManager.UnitGraphicIdentifier))
-                .SelectMany(unit => Enumerable.Range(0, BattleUnitResourceManager.FrameCountPerUnit()).Select(frame => "Unit" + colorIndex + unit + frame)));
+                .SelectMany(unit => Enumerable.Range(0, BattleUnitResourceManager.FrameCountPerUnit()).Select(frame => unit)));
             return data;
         }
 

@@ -230,8 +230,8 @@ namespace UnityEngine
                     CopyFields((Component)pair.Key, (Component)pair.Value, map);
             foreach (GameObject g in Hierarchy(copy))
                 g.asset = false;
-            foreach (GameObject g in Hierarchy(copy))
-                foreach (Component c in g.components)
+            foreach (GameObject g in Hierarchy(copy).ToList())
+                foreach (Component c in g.components.ToList())
                     Added(c);
             return original is GameObject ? copy : map[original];
         }
