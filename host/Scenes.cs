@@ -8,7 +8,9 @@ namespace Host
 
         public static void Register()
         {
+            Engine.RegisterScene("SceneMainMenu", SceneMainMenu.Build);
             Engine.RegisterScene("ScenePlay", ScenePlay.Build);
+            Engine.RegisterScene("SceneSelectMap", SceneSelectMap.Build);
         }
 
         /// <summary>The curtain every scene opens and closes with.</summary>
