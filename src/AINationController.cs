@@ -45,6 +45,7 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 		alive = true;
 
 		this.eventListener = eventListener;
+		battleUnitToProcess = null;
 
 		// find the list of battle unit to process
 		battleUnitToProcessList = nationController.BattleUnitListClone ();
