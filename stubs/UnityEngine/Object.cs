@@ -189,12 +189,6 @@ namespace UnityEngine
             coroutine.Step();
             return coroutine;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine coroutine in Engine.coroutines.Where(c => c.owner == (object)this))
-                coroutine.done = true;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]

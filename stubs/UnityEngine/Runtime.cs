@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
     }
@@ -47,7 +46,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -63,8 +61,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Touch[] touches { get { return (Touch[])touches_.Clone(); } }
-        public static int touchCount { get { return touches_.Length; } }
-        public static Touch GetTouch(int index) { return touches_[index]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
         /// <summary>Stand-in only: the host's touches for the coming frame.</summary>
@@ -98,7 +94,6 @@ namespace UnityEngine
     {
         public bool blocksRaycasts = true;
         public bool interactable = true;
-        public float alpha = 1f;
     }
 }
 

@@ -29,9 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-
         /// <summary>A direct child by name, or a path of names separated by '/'.</summary>
         public Transform FindChild(string name)
         {
@@ -45,8 +42,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform Find(string name) { return FindChild(name); }
-
         public void SetSiblingIndex(int index)
         {
             if (parent_ == null)
@@ -55,9 +50,7 @@ namespace UnityEngine
             parent_.children.Insert(System.Math.Min(index, parent_.children.Count), this);
         }
 
-        public int GetSiblingIndex() { return parent_ == null ? 0 : parent_.children.IndexOf(this); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public void DetachChildren()
         {
