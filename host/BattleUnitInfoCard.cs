@@ -14,8 +14,7 @@ namespace Host
         public static void Build(Transform canvas)
         {
             GameObject card = Ui.Image("BattleUnitInfoCard", canvas, 0f, 0f, 600f, 432f).gameObject;
-            RectTransform cardRect = (RectTransform)card.transform;
-            cardRect.anchorMin = cardRect.anchorMax = cardRect.pivot = new Vector2(0f, 1f);
+            Ui.Anchor(card.transform, 0f, 1f);
             Ui.Text("TextName", card.transform, "", 0f, 190f, 400f, 40f);
 
             GameObject scrollView = Ui.Node("Scroll View", card.transform, 0f, -50f, 580f, 332f);

@@ -47,11 +47,10 @@ namespace Host
             NationInfoUI(canvas);
 
             Button option = Ui.Button("ButtonOption", canvas, "Option", () => ScenePlayManager.Current.OnButtonOptionClicked(), 0f, 0f, 160f, 60f);
-            TopRight(option.transform);
+            Ui.Anchor(option, 1f, 1f);
             option.gameObject.AddComponent<ScenePlayButtonOptionController>();
             Button turnOver = Ui.Button("ButtonTurnOver", canvas, "Turn Over", () => ScenePlayManager.Current.OnButtonTurnoverClicked(), 0f, 0f, 200f, 60f);
-            RectTransform turnOverRect = (RectTransform)turnOver.transform;
-            turnOverRect.anchorMin = turnOverRect.anchorMax = turnOverRect.pivot = new Vector2(1f, 0f);
+            Ui.Anchor(turnOver, 1f, 0f);
             turnOver.gameObject.AddComponent<ScenePlayButtonTurnOverController>();
 
             BattleUnitInfoCard.Build(canvas);
@@ -74,18 +73,6 @@ namespace Host
             Ui.Button("ButtonNo", popup.transform, "No", popupController.OnButtonNoClicked, 120f, -60f);
 
             Scenes.LoadingAnimation(canvas);
-        }
-
-        static void TopRight(Transform transform)
-        {
-            RectTransform rt = (RectTransform)transform;
-            rt.anchorMin = rt.anchorMax = rt.pivot = Vector2.one;
-        }
-
-        static void TopLeft(Transform transform)
-        {
-            RectTransform rt = (RectTransform)transform;
-            rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0f, 1f);
         }
 
         static GameObject BattleUnitPrefab()
@@ -119,7 +106,7 @@ namespace Host
         static void NationInfocard(Transform canvas)
         {
             GameObject card = Ui.Image("NationInfocard", canvas, 0f, 0f, 600f, 160f).gameObject;
-            TopLeft(card.transform);
+            Ui.Anchor(card.transform, 0f, 1f);
             Ui.Image("Flag", card.transform, -250f, 50f, 60f, 40f);
             Ui.Text("Name", card.transform, "", -100f, 50f, 200f, 40f);
             ScrollRect scrollRect = Ui.Node("Scroll View", card.transform, 0f, -30f, 580f, 100f).AddComponent<ScrollRect>();
@@ -141,12 +128,11 @@ namespace Host
         static void CommandCard(Transform canvas)
         {
             GameObject card = Ui.Node("BuildingCommandCard", canvas, 0f, 0f, 200f, 240f);
-            TopRight(card.transform);
+            Ui.Anchor(card.transform, 1f, 1f);
             for (int i = 0; i < 4; i++)
             {
                 Button button = Ui.Button("Button" + i, card.transform, "", null, 0f, -60f * i, 200f, 60f);
-                RectTransform rt = (RectTransform)button.transform;
-                rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0.5f, 1f);
+                Ui.Anchor(button, 0.5f, 1f);
                 ScenePlayButtonController controller = button.gameObject.AddComponent<ScenePlayButtonController>();
                 button.onClick.AddListener(controller.OnClicked);
             }

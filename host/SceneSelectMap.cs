@@ -26,7 +26,7 @@ namespace Host
             for (int playerCount = 2; playerCount <= 4; playerCount++)
             {
                 Button button = Ui.Button(playerCount + "Players", canvas, playerCount + " Players", null, 40f + (playerCount - 2) * 200f, 620f, 180f, 60f);
-                Corner(button.transform);
+                Ui.Anchor(button, 0f, 0f);
                 PlayerCountButtonController controller = button.gameObject.AddComponent<PlayerCountButtonController>();
                 controller.playerCount = playerCount;
                 button.onClick.AddListener(controller.OnClicked);
@@ -37,23 +37,16 @@ namespace Host
             Ui.Corner("NationIncomeSlotList", canvas, 840f, 100f, 400f, 500f);
 
             Button start = Ui.Button("ButtonStart", canvas, "Start", manager.OnButtonStartClicked, 1060f, 20f, 180f, 60f);
-            Corner(start.transform);
+            Ui.Anchor(start, 0f, 0f);
 
             Scenes.LoadingAnimation(canvas);
-        }
-
-        static void Corner(Transform transform)
-        {
-            RectTransform rt = (RectTransform)transform;
-            rt.anchorMin = rt.anchorMax = rt.pivot = Vector2.zero;
         }
 
         /// <summary>A slot's root: a button anchored at its list's top left, with its selection background.</summary>
         static Button Slot(string name, float width)
         {
             GameObject slot = Ui.Node(name, null, 0f, 0f, width, 50f);
-            RectTransform rt = (RectTransform)slot.transform;
-            rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0f, 1f);
+            Ui.Anchor(slot.transform, 0f, 1f);
             Button button = slot.AddComponent<Button>();
             button.targetGraphic = slot.AddComponent<Image>();
             Ui.Stretch("BackgroundSelected", slot.transform).AddComponent<Image>();

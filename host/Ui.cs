@@ -21,12 +21,18 @@ namespace Host
             return gameObject;
         }
 
+        /// <summary>Anchors and pivots the object at one point of its parent, (0, 0) the bottom left.</summary>
+        public static void Anchor(Component component, float x, float y)
+        {
+            RectTransform rt = (RectTransform)component.transform;
+            rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(x, y);
+        }
+
         /// <summary>Anchored and pivoted at the parent's bottom left.</summary>
         public static GameObject Corner(string name, Transform parent, float x, float y, float width, float height)
         {
             GameObject gameObject = Node(name, parent, x, y, width, height);
-            RectTransform rt = (RectTransform)gameObject.transform;
-            rt.anchorMin = rt.anchorMax = rt.pivot = Vector2.zero;
+            Anchor(gameObject.transform, 0f, 0f);
             return gameObject;
         }
 
