@@ -201,10 +201,10 @@ public class BattleUnitAttribute : MonoBehaviour {
 
 	private int GetAttackPoint (BattleUnitAttribute attacker, int attackerUnitAmount, TileController attackerTileController, BattleUnitAttribute defender) {
 		int attackerAttackPoint = attacker.attack.GetValue (defender.type);
-		// The multiplier uses this attribute's own mobility, not the attacker's, and the integer
-		// product is halved with integer division before conversion to double. Example: attack 6,
-		// mobility 5, terrain bonus 2 gives 6*10/2 + (6+2-10) + 1 = 29.
-		double attackPoint = attackerAttackPoint * (mobility + 5) / 2 + (attackerAttackPoint + attacker.additionalAttack.GetValue (attackerTileController) - 10) + 1;
+		// The multiplier uses the attacker's mobility, and the integer product is halved with
+		// integer division before conversion to double. Example: attack 6, mobility 5, terrain
+		// bonus 2 gives 6*10/2 + (6+2-10) + 1 = 29.
+		double attackPoint = attackerAttackPoint * (attacker.mobility + 5) / 2 + (attackerAttackPoint + attacker.additionalAttack.GetValue (attackerTileController) - 10) + 1;
 
 		// Scales by unit count: 10 units give 0.3 + 0.7 = 1.0, 0 units give 0.7, so a weakened
 		// side still keeps most of its points.

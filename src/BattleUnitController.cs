@@ -181,7 +181,7 @@ public class BattleUnitController : XMonoObject, IXMemoryStream {
 			// twice as fast as the waiting state.
 			this.runTime += Time.deltaTime;
 			// Shows frame 2 for the first half of the attack and frame 3 afterwards, clamped to 3.
-			int attackGraphicIndex = (int) (runTime / 1.0f) % 2 + 2;
+			int attackGraphicIndex = (int) (runTime / 0.5f) + 2;
 			if (attackGraphicIndex > 3)
 				attackGraphicIndex = 3;
 

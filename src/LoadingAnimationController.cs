@@ -46,15 +46,15 @@ public class LoadingAnimationController : XMonoObject
         float totalRunTime = 0.7f;
 
         runTime += Time.deltaTime;
-        // Once finished, the listener is told on every later frame too, because runTime is never
-        // reset here; only Open hides the object, so a finished Close stays active and keeps
-        // calling back.
+        // Once finished, the listener is told once: Open hides the object, and a finished Close
+        // stays active over the screen but stops updating until the next Show.
         if (runTime >= totalRunTime)
         {
             if (loadingAnimation == LoadingAnimation.Open)
             {
                 this.Active(false);
             }
+            this.enabled = false;
 
             listener.ILoadingAnimationControllerFinished(listenerUserData);
             return;
@@ -78,6 +78,7 @@ public class LoadingAnimationController : XMonoObject
     public void ShowOpenAnimation(ILoadingAnimationController listener, object listenerUserData)
     {
         this.Active(true);
+        this.enabled = true;
         loadingAnimation = LoadingAnimation.Open;
         rectTransformBackground.anchoredPosition = XVector2Helper.Create(0f);
         rectTransformForeground.anchoredPosition = XVector2Helper.Create(0f);
@@ -90,10 +91,11 @@ public class LoadingAnimationController : XMonoObject
     public void ShowCloseAnimation(ILoadingAnimationController listener, object listenerUserData)
     {
         this.Active(true);
+        this.enabled = true;
         loadingAnimation = LoadingAnimation.Close;
         // Start positions match the Close formula at runTime 0, so the first frame does not jump.
-        rectTransformBackground.anchoredPosition = XVector2Helper.Create(rectTransformBackground.rect.width);
-        rectTransformForeground.anchoredPosition = XVector2Helper.Create(-rectTransformForeground.rect.width);
+        rectTransformBackground.anchoredPosition = XVector2Helper.Create(rectTransformBackground.rect.width, 0f);
+        rectTransformForeground.anchoredPosition = XVector2Helper.Create(-rectTransformForeground.rect.width, 0f);
         runTime = 0f;
 
         this.listener = listener;

@@ -525,8 +525,10 @@ public class ScenePlayManager : XMonoObject, IAIManager, IBattleUnitController, 
                 SetState(State.Normal);
             }
         }
-        catch (System.Exception)
+        catch (System.Exception exception)
         {
+            Debug.LogException(exception);
+            SetState(State.Normal);
         }
     }
 

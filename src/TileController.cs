@@ -71,16 +71,17 @@ public class TileController : XMonoObject, IXAStarNode, IXMemoryStream, IBeginDr
 
 	/// <summary>
 	/// Parents the tile under the map's tile container, positions it from tilePosition and resets
-	/// its scale to 1. When road is true, the road-cross sprite is shown.
+	/// its scale to 1. When road is true, the tile becomes a road cross.
 	/// </summary>
 	public void SetData(XVector2Int tilePosition, TileResourceManager.TileType tileType, bool road, int nationIdentifier) {
 		this.tilePosition = tilePosition;
+		this.road = road;
+		this.nationIdentifier = nationIdentifier;
 
         if (road) {
 			tileType = TileResourceManager.TileType.TileRoadCross;
-		} else {
-			this.tileType = tileType;
 		}
+		this.tileType = tileType;
 
         tileImage.sprite = TileResourceManager.Current.tileSpriteArray[(int)tileType];
         AttachTo(MapController.Current.tileRectTransform);

@@ -131,6 +131,8 @@ namespace Tests
             int damage = a.GetDamage(a, 10, Tile(4, 3), e, 10, Tile(5, 3));
             int counter = e.GetDamage(e, 10 - damage, Tile(5, 3), a, 10, Tile(4, 3));
             Assert.True(damage > 0 && counter > 0);
+            // the attacker's figures count, whichever attribute is asked
+            Assert.Equal(tank.attribute.GetDamage(tank.attribute, 10, Tile(4, 3), e, 10, Tile(5, 3)), a.GetDamage(tank.attribute, 10, Tile(4, 3), e, 10, Tile(5, 3)));
 
             // move next to the enemy, then attack it
             Play.Run("tile 3 3", "tile 4 3", "wait 30", "tile 5 3", "wait 90");
