@@ -23,11 +23,11 @@ namespace Tests
             Assert.Contains("NationInfoUI/CityLayer/Count: 1", shown);
             Assert.Contains("NationInfoUI/AirportLayer/Count: 0", shown);
             Assert.Contains("building 8 6: HeadQuartersColor01, owner 1", shown);
+            // The 546 by 325 map fits the 1280 by 720 screen at the most zoom allowed, centred.
+            Assert.Contains("camera: position (230.5, 116.2) scale (1.5, 1.5)", shown);
             // a tile added with a road and an owner keeps both, as its road sprite shows
             TileController road = MapController.Current.AddTile(new XVector2Int(0, 0), TileResourceManager.TileType.TilePlain, true, 1);
             Assert.True(road.road && road.tileType == TileResourceManager.TileType.TileRoadCross && road.nationIdentifier == 1);
-            // The 546 by 325 map fits the 1280 by 720 screen at the most zoom allowed, centred.
-            Assert.Contains("camera: position (230.5, 116.2) scale (1.5, 1.5)", shown);
         }
 
         [Fact]
