@@ -30,7 +30,7 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 
 	private bool reservedProduceBattleUnit = false;
 
-	private bool testWaitingCallback = false;
+	private bool waitingCallback = false;
 	private bool callPrepareNextBattleUnitCoroutine = false;
 
 	/// <summary>
@@ -77,7 +77,7 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 
 		// While a unit's AI is still acting, the loop must not advance. Otherwise two units would
 		// be processed at once.
-		if (testWaitingCallback) {
+		if (waitingCallback) {
 			return;
 		}
 
@@ -93,7 +93,7 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 	{
 		// Blocks OnUpdate from restarting the loop until this unit's AI calls
 		// AIBattleUnitControllerFinished.
-		testWaitingCallback = true;
+		waitingCallback = true;
 		battleUnitToProcess = battleUnitController;
 		// Removing the unit from both lists keeps later passes from picking it again in the same
 		// turn.
@@ -941,7 +941,7 @@ public partial class AINationController : XMonoObject, IAIBattleUnitController
 	/// </summary>
 	public void AIBattleUnitControllerFinished(AIBattleUnitController aiBattleUnitController)
 	{
-		testWaitingCallback = false;
+		waitingCallback = false;
 		// 현재 battleUnit 이동에 대한 AI 요청이 끝났으니 다음 battle unit 처리 명령을 실행하도록 한다
 		StartCoroutine (PrepareNextBattleUnitCoroutine());
 	}

@@ -145,8 +145,8 @@ public class BattleUnitController : XMonoObject, IXMemoryStream {
 			// callers must pass at least the start and one more tile.
 			float moveRuntime = 0.5f / (movePathList.Count - 1);
 			movePathRuntime += Time.deltaTime;
-			int imageIndex2 = (int) (runTime / 0.5f) % 2;
-			unitImage.sprite = BattleUnitResourceManager.Current.GetSprite (graphicColorIdentifier, graphicUnitIdentifier, imageIndex2);
+			int moveGraphicIndex = (int) (runTime / 0.5f) % 2;
+			unitImage.sprite = BattleUnitResourceManager.Current.GetSprite (graphicColorIdentifier, graphicUnitIdentifier, moveGraphicIndex);
 
 			// The loop can advance several tiles in one frame when deltaTime is large.
 			while (movePathRuntime >= moveRuntime) { // 각각의 타일에 맞는 타이밍으로 좌표값을 이동.

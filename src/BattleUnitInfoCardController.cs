@@ -86,19 +86,19 @@ public class BattleUnitInfoCardController : XMonoObject {
 		base.OnUpdate ();
 		// Height is recomputed every frame so it follows screen size and the ad banner.
 		if (opened) {
-			RectTransform BUSCrectTransform = this.GetComponent<RectTransform> ();
-			RectTransform scrollRect = this.transform.FindChild ("Scroll View").GetComponent<RectTransform>();
+			RectTransform cardRectTransform = this.GetComponent<RectTransform> ();
+			RectTransform scrollViewRectTransform = this.transform.FindChild ("Scroll View").GetComponent<RectTransform>();
 			float height;
 			// The play scene gives the card 60% of the screen height; other scenes give it 50%.
 			if (SceneManager.GetActiveScene ().name.Equals ("ScenePlay")) {
-				height = BUSCrectTransform.LocalSizeHeight (Screen.height * 0.6f);
+				height = cardRectTransform.LocalSizeHeight (Screen.height * 0.6f);
 			} else {
-				height = BUSCrectTransform.LocalSizeHeight (Screen.height * 0.5f);
+				height = cardRectTransform.LocalSizeHeight (Screen.height * 0.5f);
 			}
-			BUSCrectTransform.sizeDelta = XVector2Helper.Create (BUSCrectTransform.sizeDelta.x, height - XSingleton<XAdmobBanner>.Instance.BannerSizeHeight (BUSCrectTransform));
+			cardRectTransform.sizeDelta = XVector2Helper.Create (cardRectTransform.sizeDelta.x, height - XSingleton<XAdmobBanner>.Instance.BannerSizeHeight (cardRectTransform));
 			// The scroll view is 100 units shorter than the card, which leaves room for the
 			// header.
-			scrollRect.sizeDelta = XVector2Helper.Create (scrollRect.sizeDelta.x, BUSCrectTransform.sizeDelta.y - 100f);
+			scrollViewRectTransform.sizeDelta = XVector2Helper.Create (scrollViewRectTransform.sizeDelta.x, cardRectTransform.sizeDelta.y - 100f);
 		}
 
 	}

@@ -25,11 +25,11 @@ public class ScenePlayBuildingCommandCardController : XMonoObject
         while (true)
         {
             string path = "Button".Append(this.buttonList.Count.ToString());
-            GameObject m_obj = this.FindChild(path);
-            if (m_obj == null)
+            GameObject buttonObject = this.FindChild(path);
+            if (buttonObject == null)
                 break;
 
-            this.buttonList.Add(m_obj.transform.GetComponent<ScenePlayButtonController>());
+            this.buttonList.Add(buttonObject.transform.GetComponent<ScenePlayButtonController>());
         }
 
         // Called after rectTransform is assigned, so the card starts hidden.

@@ -42,7 +42,7 @@ public class TileController : XMonoObject, IXAStarNode, IXMemoryStream, IBeginDr
     public void ReadFrom(XMemoryStream memoryStream) {
         // The version is read only to move past it in the stream. Its value does not change how
         // the remaining fields are read.
-        int _ = memoryStream.ReadInt();  // version
+        int version = memoryStream.ReadInt();
         tileIdentifier = memoryStream.ReadInt();
 
         tilePosition = memoryStream.ReadIXMemoryStreamInterface<XVector2Int>();

@@ -304,9 +304,9 @@ public class TileResourceManager : XMonoObject {
     /** Resource manager part */
     public static List<TileController> GetBuildings(List<TileController> checkTiles) {
         List<TileController> ret = new List<TileController>();
-        foreach (TileController retController in checkTiles) {
-            if (retController.IsBuilding()) {
-                ret.Add(retController);
+        foreach (TileController tileController in checkTiles) {
+            if (tileController.IsBuilding()) {
+                ret.Add(tileController);
             }
         }
         return ret;
