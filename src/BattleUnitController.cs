@@ -361,8 +361,7 @@ public class BattleUnitController : XMonoObject, IXMemoryStream {
 	}
 
 	public override string ToString () {
-		string result = "Battle unit at ";
-		return result.Append (tilePosition.ToString ());
+		return "Battle unit at ".Append (tilePosition.ToString ());
 	}
 
 	public void Attack (BattleUnitController target) {

@@ -366,10 +366,8 @@ public class MapCamera : XMonoObject, IXInputManagerNew, IXMemoryStream
                 scale = this.MaxZoom.y;
             }
 
-            float anchoredPositionY = 0;
-            float anchoredPositionX = 0;
-            anchoredPositionX = (rtParent.sizeDelta.x - rtCamera.sizeDelta.x * scale) / 2f;
-            anchoredPositionY = (rtParent.sizeDelta.y - rtCamera.sizeDelta.y * scale) / 2f;
+            float anchoredPositionX = (rtParent.sizeDelta.x - rtCamera.sizeDelta.x * scale) / 2f;
+            float anchoredPositionY = (rtParent.sizeDelta.y - rtCamera.sizeDelta.y * scale) / 2f;
             rtCamera.anchoredPosition = XVector2Helper.Create(anchoredPositionX, anchoredPositionY);
             rtCamera.localScale = XVector2Helper.Create(scale, scale);
         }

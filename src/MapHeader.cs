@@ -16,7 +16,7 @@ public class MapHeader : IXMemoryStream
         memoryStream.Write(Version);
         memoryStream.Write(this.mapName);
         memoryStream.Write(this.nationCount);
-        memoryStream.Write((IXMemoryStream)this.mapSize);
+        memoryStream.Write(this.mapSize);
     }
 
     public void ReadFrom(XMemoryStream memoryStream)

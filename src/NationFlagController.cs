@@ -46,7 +46,7 @@ public class NationFlagController : XMonoObject
         this.tileController = tileController;
         this.flagSprite = flagSprite;
 
-        rectTransform.localScale = (Vector3)XVector2Helper.Create(1.0f, 1.0f);
+        rectTransform.localScale = XVector2Helper.Create(1.0f, 1.0f);
 
         UpdateData();
     }

@@ -81,7 +81,7 @@ public class NationFlagManager : XMonoObject
 
         NationFlagController empty = XGameObjectHelper.NewObjectWithComponentTypeOf<NationFlagController>();
         empty.AttachTo(this);
-        empty.rectTransform.localScale = (Vector3)XVector2Helper.Create(1.0f);
+        empty.rectTransform.localScale = XVector2Helper.Create(1.0f);
 
         controllerList.Add(empty);
 

@@ -289,10 +289,9 @@ public class TileController : XMonoObject, IXAStarNode, IXMemoryStream, IBeginDr
     /// Any unit whose nation differs from currentNationIdentifier counts.
     /// </summary>
     public List<BattleUnitController> LinkedEnemyNationsBattleUnitList(int currentNationIdentifier) {
-        List<BattleUnitController> tmp = LinkedBattleUnitList();
         List<BattleUnitController> ret = new List<BattleUnitController>();
 
-        foreach (BattleUnitController b in tmp) {
+        foreach (BattleUnitController b in LinkedBattleUnitList()) {
             if (b.nationIdentifier != currentNationIdentifier) {
                 ret.Add(b);
             }

@@ -117,8 +117,7 @@ public class TileInputManager : XMonoObject {
     public List<TileInputUnit> TileInputUnitList_GetZoomUnit() {
         // Only the first two drags form the pinch and any extra ones are ignored. Requires
         // ZoomValid.
-        List<TileInputUnit> subset = tileInputUnitList.Subset(0, 2);
-        return subset;
+        return tileInputUnitList.Subset(0, 2);
     }
 
     public float TileInputUnitList_GetZoomBeginDistance() {

@@ -214,8 +214,7 @@ public class TileResourceManager : XMonoObject {
         // nationColorIdentifier 0 to 3 selects colour 00 to 03 as base + id + 1. Example: City
         // with id 2 gives 5 + 3 = 8, which is CityColor02.
         int buildingType = GetBuildingTileType(tileController);
-        int colorIndex = tileController.GetNationColorIndex();
-        colorIndex = nationColorIdentifier + 1;
+        int colorIndex = nationColorIdentifier + 1;
         return buildingType + colorIndex;
     }
 
@@ -223,11 +222,10 @@ public class TileResourceManager : XMonoObject {
         // The colour comes from the owning nation, so GetNationController must return a nation for
         // this tile.
         int buildingType = GetBuildingTileType(tileController);
-        int colorIndex = tileController.GetNationColorIndex();
 
         NationController nc = tileController.GetNationController();
 
-        colorIndex = nc.colorIdentifier + 1;
+        int colorIndex = nc.colorIdentifier + 1;
         return buildingType + colorIndex;
     }
 

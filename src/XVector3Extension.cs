@@ -15,8 +15,7 @@ public static class XVector3Extension
     public static Vector2 ToVector2(this Vector3 thisVector)
     {
         // The explicit cast drops z.
-        Vector2 result = (Vector2)thisVector;
-        return result;
+        return (Vector2)thisVector;
     }
 
     /// <summary>
