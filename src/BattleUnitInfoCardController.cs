@@ -40,7 +40,7 @@ public class BattleUnitInfoCardController : XMonoObject {
 		captureBuildingsValue = this.FindChild ("TextCaptureBuildingsValue").GetComponent<UnityEngine.UI.Text> ();
 		// The slot order here must match the BattleUnitAttribute.Type values 0 to 5, which
 		// UpdateData casts from the index.
-		this.attackStrengthArray = new UnityEngine.UI.Text[6];
+		this.attackStrengthArray = new UnityEngine.UI.Text[(int)BattleUnitAttribute.Type.Max];
 		this.attackStrengthArray[0] = this.FindChild ("TextAttackStrengthInfantryValue").GetComponent<UnityEngine.UI.Text> ();
 		this.attackStrengthArray[1] = this.FindChild ("TextAttackStrengthArmoredVehicleValue").GetComponent<UnityEngine.UI.Text> ();
 		this.attackStrengthArray[2] = this.FindChild ("TextAttackStrengthTankValue").GetComponent<UnityEngine.UI.Text> ();
@@ -51,25 +51,25 @@ public class BattleUnitInfoCardController : XMonoObject {
 		this.defenseValue = this.FindChild ("TextDefenseStrengthValue").GetComponent<UnityEngine.UI.Text> ();
 
 		// The slot order must match BattleFieldTile.PlantType values 0 to 3.
-		this.productionArray = new UnityEngine.UI.Text[4];
+		this.productionArray = new UnityEngine.UI.Text[(int)BattleFieldTile.PlantType.Max];
 		this.productionArray [0] = this.FindChild ("TextProductionBaseValue").GetComponent<UnityEngine.UI.Text> ();
 		this.productionArray [1] = this.FindChild ("TextProductionCityValue").GetComponent<UnityEngine.UI.Text> ();
 		this.productionArray [2] = this.FindChild ("TextProductionFactoryValue").GetComponent<UnityEngine.UI.Text> ();
 		this.productionArray [3] = this.FindChild ("TextProductionAirportValue").GetComponent<UnityEngine.UI.Text> ();
 		RectTransform terrainsTextListAttack = this.FindChild ("TextTerrainsAttack").GetComponent<RectTransform> ();
 		// Eleven terrain slots, indexed by the BattleFieldTile.Type value.
-		this.terrainsValueAttackArray= new UnityEngine.UI.Text[11];
-		for (int i = 0; i < 11; i++) {
+		this.terrainsValueAttackArray= new UnityEngine.UI.Text[(int)BattleFieldTile.Type.Max];
+		for (int i = 0; i < (int)BattleFieldTile.Type.Max; i++) {
 			this.terrainsValueAttackArray [i] = terrainsTextListAttack.FindChild ("TextTerrainsValueAttack" + i.ToString()).GetComponent<UnityEngine.UI.Text>();
 		}
 		RectTransform terrainsTextListMobility = this.FindChild ("TextTerrainsMobility").GetComponent<RectTransform> ();
-		this.terrainsValueMobilityArray= new UnityEngine.UI.Text[11];
-		for (int i = 0; i < 11; i++) {
+		this.terrainsValueMobilityArray= new UnityEngine.UI.Text[(int)BattleFieldTile.Type.Max];
+		for (int i = 0; i < (int)BattleFieldTile.Type.Max; i++) {
 			this.terrainsValueMobilityArray [i] = terrainsTextListMobility.FindChild ("TextTerrainsValueMobility" + i.ToString()).GetComponent<UnityEngine.UI.Text>();
 		}
 		RectTransform terrainsTextListDefense = this.FindChild ("TextTerrainsDefense").GetComponent<RectTransform> ();
-		this.terrainsValueDefenseArray= new UnityEngine.UI.Text[11];
-		for (int i = 0; i < 11; i++) {
+		this.terrainsValueDefenseArray= new UnityEngine.UI.Text[(int)BattleFieldTile.Type.Max];
+		for (int i = 0; i < (int)BattleFieldTile.Type.Max; i++) {
 			// The defense texts are searched from the card root, not from terrainsTextListDefense,
 			// unlike the attack and mobility texts.
 			this.terrainsValueDefenseArray [i] = this.FindChild("TextTerrainsValueDefense" + i.ToString()).GetComponent<UnityEngine.UI.Text>();
@@ -159,19 +159,19 @@ public class BattleUnitInfoCardController : XMonoObject {
 		} else {
 			this.captureBuildingsValue.text = "No";
 		}
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < (int)BattleUnitAttribute.Type.Max; i++) {
 			this.attackStrengthArray [i].text = battleUnitAttribute.attack.GetValue ((BattleUnitAttribute.Type)i).ToString ();
 		}
 		this.defenseValue.text = this.battleUnitAttribute.defense.ToString ();
 
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < (int)BattleFieldTile.PlantType.Max; i++) {
 			if (battleUnitAttribute.buildPlant.GetValue ((BattleFieldTile.PlantType)i)) {
 				this.productionArray [i].text = "Yes";
 			} else {
 				this.productionArray [i].text = "No";
 			}
 		}
-		for (int i = 0; i < 11; i++) {
+		for (int i = 0; i < (int)BattleFieldTile.Type.Max; i++) {
 			// A cost of zero or less, including impassable terrain, shows as a blank cell.
 			if (battleUnitAttribute.consumeMobility.GetValue ((BattleFieldTile.Type)i) > 0) {
 				this.terrainsValueMobilityArray [i].text = battleUnitAttribute.consumeMobility.GetValue ((BattleFieldTile.Type)i).ToString ();
@@ -179,7 +179,7 @@ public class BattleUnitInfoCardController : XMonoObject {
 				this.terrainsValueMobilityArray [i].text = null;
 			}
 		}		
-		for (int i = 0; i < 11; i++) {
+		for (int i = 0; i < (int)BattleFieldTile.Type.Max; i++) {
 			// A zero bonus shows as blank. Positive values get a leading "+", and negatives
 			// already carry their "-".
 			if (battleUnitAttribute.additionalAttack.GetValue ((BattleFieldTile.Type)i) != 0) {
@@ -192,7 +192,7 @@ public class BattleUnitInfoCardController : XMonoObject {
 				this.terrainsValueAttackArray [i].text = null;
 			}
 		}		
-		for (int i = 0; i < 11; i++) {
+		for (int i = 0; i < (int)BattleFieldTile.Type.Max; i++) {
 			if (battleUnitAttribute.additionalDefense.GetValue ((BattleFieldTile.Type)i) != 0) {
 				if(battleUnitAttribute.additionalDefense.GetValue ((BattleFieldTile.Type)i) > 0){
 					this.terrainsValueDefenseArray [i].text = "+" + battleUnitAttribute.additionalDefense.GetValue ((BattleFieldTile.Type)i).ToString ();

@@ -176,9 +176,9 @@ public class MapController : XMonoObject, IXMemoryStream
 
         foreach (var item in tileControllerList)
         {
-            // A water tile below land gets a shoreline sprite: 37 when both upper neighbours are
-            // land, 38 when only the upper left is, 39 when only the upper right is. A missing
-            // neighbour counts as water.
+            // A water tile below land gets a shoreline sprite: land on each side when both upper
+            // neighbours are land, land at the left top or the right top when only that one is. A
+            // missing neighbour counts as water.
             if (item.tileType == TileResourceManager.TileType.TileWater)
             {
                 //水タイル
@@ -199,15 +199,15 @@ public class MapController : XMonoObject, IXMemoryStream
 
                 if (leftTopIsNotWater == true && rightTopIsNotWater == true)
                 {
-                    item.tileImage.sprite = TileResourceManager.Current.tileSpriteArray[37];
+                    item.tileImage.sprite = TileResourceManager.Current.tileSpriteArray[(int)TileResourceManager.TileType.TileWaterWithLandEachside];
                 }
                 else if (leftTopIsNotWater == true)
                 {
-                    item.tileImage.sprite = TileResourceManager.Current.tileSpriteArray[38];
+                    item.tileImage.sprite = TileResourceManager.Current.tileSpriteArray[(int)TileResourceManager.TileType.TileWaterWithLandLeftTop];
                 }
                 else if (rightTopIsNotWater == true)
                 {
-                    item.tileImage.sprite = TileResourceManager.Current.tileSpriteArray[39];
+                    item.tileImage.sprite = TileResourceManager.Current.tileSpriteArray[(int)TileResourceManager.TileType.TileWaterWithLandRightTop];
                 }
                 else
                 {

@@ -75,7 +75,7 @@ public class TileControllerGenerator : XSingletonMonoObject<TileControllerGenera
         rectTransfrom.anchorMin = XVector2Helper.Create(0f);
         rectTransfrom.anchorMax = XVector2Helper.Create(0f);
         rectTransfrom.pivot = XVector2Helper.Create(0f);
-        rectTransfrom.sizeDelta = XVector2Helper.Create(52f);
+        rectTransfrom.sizeDelta = MapController.TileSize();
 
         rectTransfrom.anchoredPosition = XVector2Helper.Create(0f);
 
