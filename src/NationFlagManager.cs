@@ -39,7 +39,7 @@ public class NationFlagManager : XMonoObject
         nationFlagController.Active(true);
         nationFlagController.Prepare(tileController, flagSprite);
         // Moves the tile's centred position to its lower-left corner, inset by 2 units; for a
-        // 32-unit tile that is 14 left and 14 down from the centre.
+        // 52-unit tile that is 24 left and 24 down from the centre.
         nationFlagController.rectTransform.anchoredPosition = tileController.rectTransform.anchoredPosition - MapController.TileSize() / 2 + XVector2Helper.Create(2.0f, 2.0f);
     }
 

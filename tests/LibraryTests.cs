@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The helper library's rules that the jobs rest on: the save stream and the searches.</summary>
+    /// <summary>The helper library's rules that the game rests on: the save stream and the searches.</summary>
     public class LibraryTests
     {
         class Node : IXAStarNode

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The main menu's jobs, each from the start's typed commands.</summary>
+    /// <summary>The main menu's buttons and back key, each from the start's typed commands.</summary>
     public class MainMenuTests
     {
         [Fact]

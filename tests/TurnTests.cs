@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Turn over, the computer's turn and the human's unit commands (issue 3), on Map0001 in develop
+    /// Turn over, the computer's turn and the human's unit commands, on Map0001 in develop
     /// mode: human HQ (1,1), factory (2,1); computer HQ (8,6), factory (8,7), city (7,5).
     /// Positions are set up with the game's own methods.
     /// </summary>
